@@ -40,6 +40,7 @@ namespace PaintingPC
         private System.Windows.Forms.Panel panelAttchColor;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.ComboBox cboxAddColor;
+        private System.Windows.Forms.Label labChangeColor;
         private System.Windows.Forms.Label lableFP;
         private System.Windows.Forms.Label lbForeig;
 
@@ -186,10 +187,11 @@ namespace PaintingPC
         /// </summary>
         void TimeGo()
         {
-            // The timer fires every 10 ms on a pool thread, and each tick then sleeps 500 ms. The
-            // clock shows whole seconds, so the label only needs to change about once a second.
+            // The timer fires every 500 ms on a pool thread. The clock shows whole seconds, so the
+            // label only needs to change about once a second; a tick must not hold its pool thread,
+            // or the ticks fill the pool and the picture download and WMS report wait behind them.
             System.Timers.Timer dt = new System.Timers.Timer();
-            dt.Interval = 10;
+            dt.Interval = 500;
             dt.Enabled = true;
             dt.Elapsed += new ElapsedEventHandler(timer_Tick);
         }
@@ -202,7 +204,6 @@ namespace PaintingPC
             try
             {
                 labTime.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                System.Threading.Thread.Sleep(500);
             }
             catch
             {
@@ -351,7 +352,7 @@ namespace PaintingPC
 
                 // The "other" verdict may be given only once per barcode. If it was given before,
                 // the page is cleared without saving.
-                if (Function.OtherTimes(txtBarCode.Text.Trim()) > 0)
+                if (Function.OtherTimes(Function.UniteBarCodeToOne(txtBarCode.Text.Trim())) > 0)
                 {
                     MessageBox.Show("条码" + txtBarCode.Text.Trim() + "已存在判定为其它的记录，只允许判定1次.");
                     ShowHint("条码" + txtBarCode.Text.Trim() + "已存在判定为其它的记录，只允许判定1次.");
@@ -695,7 +696,7 @@ namespace PaintingPC
                     m.side = ((labProPosition.Text).Contains("A侧") ? "A侧" : "B侧");
                     // InspectTimes counts this inspection as one more than the ones already stored
                     // for the barcode.
-                    m.InspectTimes = (Function.GetInspectTimes(txtBarCode.Text.Trim()) + 1).ToString();
+                    m.InspectTimes = (Function.GetInspectTimes(m.barcode) + 1).ToString();
                     m.remark1 = colorName;
                     m.remark2 = partName;
                     // remark3 is overwritten here by the station kind, replacing the paint id set
@@ -1011,7 +1012,6 @@ namespace PaintingPC
                         if (reason.Contains(lab.Text))
                         {
                             lab.BackColor = Color.Chartreuse;
-                            reason = reason + lab.Text + ";";
                         }
                     }
 
@@ -1030,7 +1030,11 @@ namespace PaintingPC
                         {
                             ShowHint(message);
                         }
-                        labProductInfo.Text = productInfo[0] + "，" + productInfo[1];
+                        // A reprinted label keeps the reprint info read above.
+                        if (string.IsNullOrWhiteSpace(labProductInfo.Text))
+                        {
+                            labProductInfo.Text = productInfo[0] + "，" + productInfo[1];
+                        }
                         paintId = productInfo[2];
                         labProPosition.Tag = paintId;
                         // The side is derived from the barcode and paint id. Its ';' separators
@@ -1306,6 +1310,7 @@ namespace PaintingPC
             this.lbForeig = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
             this.cboxAddColor = new System.Windows.Forms.ComboBox();
+            this.labChangeColor = new System.Windows.Forms.Label();
             this.btnOk = new System.Windows.Forms.Button();
             this.btnNok = new System.Windows.Forms.Button();
             this.btnRepair = new System.Windows.Forms.Button();
@@ -1536,6 +1541,7 @@ namespace PaintingPC
             this.panelAttchColor.Controls.Add(this.lbForeig);
             this.panelAttchColor.Controls.Add(this.label1);
             this.panelAttchColor.Controls.Add(this.cboxAddColor);
+            this.panelAttchColor.Controls.Add(this.labChangeColor);
             this.panelAttchColor.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panelAttchColor.Location = new System.Drawing.Point(0, 43);
             this.panelAttchColor.Margin = new System.Windows.Forms.Padding(0);
@@ -1578,6 +1584,22 @@ namespace PaintingPC
             this.cboxAddColor.Size = new System.Drawing.Size(1361, 86);
             this.cboxAddColor.TabIndex = 0;
             this.cboxAddColor.SelectedValueChanged += new System.EventHandler(this.cboxAddColor_SelectedValueChanged);
+            // 
+            // labChangeColor
+            // 
+            this.labChangeColor.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
+            this.labChangeColor.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.labChangeColor.Font = new System.Drawing.Font("微软雅黑", 16F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+            this.labChangeColor.Location = new System.Drawing.Point(1700, 21);
+            this.labChangeColor.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            this.labChangeColor.Name = "labChangeColor";
+            this.labChangeColor.Size = new System.Drawing.Size(290, 86);
+            this.labChangeColor.TabIndex = 73;
+            this.labChangeColor.Text = "手动切换颜色";
+            this.labChangeColor.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.labChangeColor.Click += new System.EventHandler(this.labChangeColor_Click);
+            this.labChangeColor.MouseLeave += new System.EventHandler(this.labChangeColor_MouseLeave);
+            this.labChangeColor.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labChangeColor_MouseMove);
             // 
             // btnOk
             // 

@@ -90,6 +90,32 @@ namespace PaintingPC
         }
 
         /// <summary>
+        /// 保存下悬挂链记录
+        /// </summary>
+        /// <param name="barcode"></param>
+        /// <param name="productName"></param>
+        /// <param name="color"></param>
+        /// <returns></returns>
+        public static int InsertChainDown(string barcode, string productName, string color)
+        {
+            int result = 0;
+            try
+            {
+                // boxNum stays empty until the part is boxed, so the part counts as not boxed.
+                string strsql = @"insert into tb_ChainDown(ID,barcode,productName,color,createTime)
+                                values ((select newid()),@barcode,@productName,@color,(select getdate()))";
+                SqlParameter[] sqls = { new SqlParameter("@barcode", barcode ?? ""), new SqlParameter("@productName", productName ?? ""), new SqlParameter("@color", color ?? "") };
+                result = SqlHelper.ExecuteNonQuery(SqlHelper.SqlConnString, CommandType.Text, strsql, sqls);
+                return result;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrLogBase(ex.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+                return result;
+            }
+        }
+
+        /// <summary>
         /// 拆包确认
         /// </summary>
         /// <returns></returns>
@@ -398,6 +424,28 @@ namespace PaintingPC
             {
                 // Only open boxes (flag 0) are matched.
                 string strsql = @"SELECT * FROM dbo.tb_PaintBox WHERE boxNum=@boxNum and flag=0";
+                SqlParameter[] sqls = { new SqlParameter("@boxNum", boxNo ?? "") };
+                dt = SqlHelper.GetDataDateTable(SqlHelper.SqlConnString, CommandType.Text, strsql, sqls);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrLogBase(ex.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name);
+            }
+
+            return dt;
+        }
+
+        /// <summary>
+        /// 获取包装箱内的零件条码
+        /// </summary>
+        /// <param name="boxNo"></param>
+        /// <returns></returns>
+        public static DataTable GetBoxBarCode(string boxNo)
+        {
+            DataTable dt = new DataTable();
+            try
+            {
+                string strsql = @"SELECT barcode FROM dbo.tb_ChainDown WHERE boxNum=@boxNum order by createTime";
                 SqlParameter[] sqls = { new SqlParameter("@boxNum", boxNo ?? "") };
                 dt = SqlHelper.GetDataDateTable(SqlHelper.SqlConnString, CommandType.Text, strsql, sqls);
             }
