@@ -39,7 +39,6 @@ public static class TSql
         }
         string s = code.ToString();
 
-        s = Regex.Replace(s, @"\bN(?=" + Mark + ")", "");
         s = Regex.Replace(s, @"WITH\s*\(\s*NOLOCK\s*\)", "", I);
         // [server].[db].[dbo].[T], [db].[dbo].[T], dbo.T -> T: one database holds every table.
         s = Regex.Replace(s, @"(?:(?:\[[^\]]*\]|\w+)\s*\.\s*){0,2}(?:\[dbo\]|\bdbo\b)\s*\.\s*", "", I);
