@@ -326,6 +326,7 @@ namespace PaintingPC
             // 
             // panelDown
             // 
+            this.panelDown.AutoScroll = true;
             this.panelDown.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.panelDown.Location = new System.Drawing.Point(12, 236);
             this.panelDown.Name = "panelDown";

@@ -114,6 +114,7 @@ namespace PaintingPC
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -314,7 +315,7 @@ namespace PaintingPC
 
                 ClearControlColor(SetControlGroup());
 
-                btnAbt.BackColor = Color.Red;
+                btnOk.BackColor = Color.Red;
 
                 SaveRst("合格", colorName, partName, 1);
             }
@@ -496,6 +497,8 @@ namespace PaintingPC
             }
             catch (Exception e)
             {
+                // A report that threw never reached the warehouse either, so its record goes too.
+                if (!string.IsNullOrEmpty(id)) DeleteRepectRst(id);
                 ShowHint("合格WMS报工异常,原因:" + e.Message);
                 MessageBox.Show("合格WMS报工异常,原因:" + e.Message);
                 LogHelper.WriteErrLogBase("合格WMS报工调用WMS接口：" + e.ToString(), MethodBase.GetCurrentMethod().Name);
@@ -532,11 +535,13 @@ namespace PaintingPC
             s.Url = ConfigurationManager.AppSettings["WMSWebServiceURL"].ToString();
             string message = "";
 
-            // A barcode whose report failed before is sent again before the current one. Only one
-            // pending entry is kept, and it is dropped as soon as a later report succeeds.
-            if (_lastJustDict.Count > 0)
+            // A barcode whose report failed before is sent again before the current one, unless it
+            // is the barcode being reported now. Only one pending entry is kept, and it is dropped
+            // when a later report succeeds and the resend did not fail.
+            bool _isOk = true;
+            if (_lastJustDict.Count > 0 && Function.UniteBarCodeToOne(_lastJustDict.First().Key) != Function.UniteBarCodeToOne(scanBarCode))
             {
-                var _isOk = s.WMSSprayingForCS(Function.UniteBarCodeToOne(_lastJustDict.First().Key), int.Parse(_lastJustDict.First().Value), out message);
+                _isOk = s.WMSSprayingForCS(Function.UniteBarCodeToOne(_lastJustDict.First().Key), int.Parse(_lastJustDict.First().Value), out message);
             }
 
             bool restr = s.WMSSprayingForCS(Function.UniteBarCodeToOne(scanBarCode), isOk, out message);
@@ -554,7 +559,7 @@ namespace PaintingPC
             }
             else
             {
-                _lastJustDict.Clear();
+                if (_isOk) _lastJustDict.Clear();
                 return true;
             }
         }
@@ -919,13 +924,15 @@ namespace PaintingPC
                         if (!File.Exists(Directory.GetCurrentDirectory() + "\\" + imageName))
                         {
                             var url = Function.GetImgPath() + imageName;
-                            var client = new System.Net.WebClient();
-                            client.DownloadFile(url, Directory.GetCurrentDirectory() + "\\" + imageName);
+                            using (var client = new System.Net.WebClient())
+                                client.DownloadFile(url, Directory.GetCurrentDirectory() + "\\" + imageName);
                         }
-                        FileStream fs = new FileStream(Directory.GetCurrentDirectory() + "\\" + imageName, FileMode.Open, FileAccess.Read);
-                        Image image = Image.FromStream(fs);
-                        pictureBox2.Image = image;
-                        fs.Close();
+                        using (FileStream fs = new FileStream(Directory.GetCurrentDirectory() + "\\" + imageName, FileMode.Open, FileAccess.Read))
+                        {
+                            Image image = Image.FromStream(fs);
+                            pictureBox2.Image = image;
+                            fs.Close();
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -1107,8 +1114,8 @@ namespace PaintingPC
         /// </summary>
         private void ClearPage()
         {
-            // The page reset also clears the static position and reason and the cached car type,
-            // so nothing from the last part carries over.
+            // The page reset also clears the static position and reason, the zone count and the
+            // cached car type, so nothing from the last part carries over.
             labProductInfo.Tag = null;
             labProductInfo.Text = "";
             ClearInspect();
@@ -1120,6 +1127,7 @@ namespace PaintingPC
             txtBarCode.Select();
             position = "";
             reason = "";
+            count = 0;
             lableFP.Text = "";
             cboxAddColor.DataSource = null;
             _carType = string.Empty;
@@ -1259,6 +1267,7 @@ namespace PaintingPC
             frm.Controls.Add(btnCancle);
 
             frm.ShowDialog();//显示文本框
+            frm.Dispose();
         }
 
         private void txtBarCode_DoubleClick(object sender, EventArgs e)

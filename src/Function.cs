@@ -108,11 +108,11 @@ namespace PaintingPC
             try
             {
                 DataTable dt = new DataTable();
-                // The query runs when either key is present. A row matching the stock number or
-                // the part number is accepted, and the first row returned wins.
+                // The query runs when either key is present. A row matching a given (non-blank)
+                // stock number or part number is accepted, and the first row returned wins.
                 if (!string.IsNullOrWhiteSpace(stockNo) || !string.IsNullOrWhiteSpace(partNo))
                 {
-                    sql = " select ProductName from tb_Product where StockNo = @stockNo or PartNo = @partNo ";
+                    sql = " select ProductName from tb_Product where (StockNo = @stockNo and @stockNo <> '') or (PartNo = @partNo and @partNo <> '') ";
                     dt = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString,CommandType.Text,sql, CreateParameter("@stockNo", stockNo), CreateParameter("@partNo", partNo));
                 }
                 if (dt != null && dt.Rows.Count > 0 )
@@ -208,7 +208,7 @@ namespace PaintingPC
             try
             {
                 // src is opened as a file, so it must be the full path of the image itself.
-                FileStream fst = new FileStream(src, FileMode.Open);
+                FileStream fst = new FileStream(src, FileMode.Open, FileAccess.Read);
                 // The destination folder is created only after the source opened. A missing source
                 // leaves no new folder.
                 if (!Directory.Exists(dst))
@@ -269,6 +269,13 @@ namespace PaintingPC
         /// </summary>
         private static Panel InitPanelLabel(Panel BackgroundPanel, int LabelSizeW, int LabelSizeH, DataTable dataSouce, string LabelTextCol, string LabelTagCol, EventHandler LabelClick)
         {
+            // 释放上次生成的Label及其字体
+            foreach (Control ctr in BackgroundPanel.Controls.Cast<Control>().ToList())
+            {
+                System.Drawing.Font font = ctr.Font;
+                ctr.Dispose();
+                font.Dispose();
+            }
             BackgroundPanel.Controls.Clear();
             ///-< 数据初始化检查  
             if (dataSouce != null && dataSouce.Rows.Count > 0)
@@ -283,6 +290,11 @@ namespace PaintingPC
                 LableSizeHNumInt = BackgroundPanel.Size.Height / LabelSizeH;
                 ///计算有多少列  
                 LableSizeWNumInt = BackgroundPanel.Size.Width / LabelSizeW;
+                ///数据多于格子时向下加行，超出面板的部分滚动查看
+                if (LableSizeWNumInt > 0 && LableSizeHNumInt * LableSizeWNumInt < dataSouce.Rows.Count)
+                {
+                    LableSizeHNumInt = (dataSouce.Rows.Count + LableSizeWNumInt - 1) / LableSizeWNumInt;
+                }
 
                 ///创建相应数量坐标集合  
                 List<Point> BttnTabInt = new List<Point>();
@@ -605,10 +617,11 @@ namespace PaintingPC
                 string side = "";  //AB侧
                 if (!string.IsNullOrWhiteSpace(title))
                 {
-                    // The title is split on spaces. A token containing "侧" gives the side and one
-                    // containing "支架" gives the support level: "A侧 上支架" gives A and 上. A later
-                    // token of the same kind overwrites an earlier one.
-                    string[] sArray = title.Split(' ');
+                    // The title is split on spaces and on the ';' that GetSide joins with. A token
+                    // containing "侧" gives the side and one containing "支架" gives the support
+                    // level: "A侧 上支架" or "A侧;上支架" gives A and 上. A later token of the same
+                    // kind overwrites an earlier one.
+                    string[] sArray = title.Split(' ', ';');
                     if (sArray.Length > 0)
                     {
                         for (int i = 0; i < sArray.Length; i++)
@@ -1129,9 +1142,9 @@ namespace PaintingPC
                         }
                         itemWhere = itemWhere.Remove(itemWhere.Length - 1);
                         // The column list is placed into the SQL as text. It reads the newest skid
-                        // row of any skid, not only sideNo.
-                        string sql6 = " select top 1 ColorInfo, " + itemWhere + @" from tb_SkidInfo order by CreateTime desc ";
-                        dt = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql6);
+                        // row of sideNo.
+                        string sql6 = " select top 1 ColorInfo, " + itemWhere + @" from tb_SkidInfo where SkidNo = @sideNo order by CreateTime desc ";
+                        dt = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql6, CreateParameter("@sideNo", sideNo));
                     }
                 }
                 return dt;
@@ -1929,16 +1942,17 @@ namespace PaintingPC
                             errorMsg = "基础数据-油漆信息管理页面未配置油漆代码为"+paintCode+"的基础数据";
                         }
                         string sql3 = " select Color from tb_PaintColorInfo where StockNo=@stockNo and PaintID=@paintId";
-                        // The stock number for the colour lookup is the first 10 characters of the
-                        // barcode as scanned, before it is converted below.
-                        DataTable dtpaintColor = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql3, CreateParameter("@stockNo", barcode.Substring(0, 10)), CreateParameter("@paintId", paintId));
+                        // The stock number for the colour lookup comes from the 1-D barcode: its
+                        // first 10 characters, or none when the barcode is shorter.
+                        GetCode(UniteBarCodeToOne(barcode), out stockNo, out batchNo, out partNo);
+                        DataTable dtpaintColor = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql3, CreateParameter("@stockNo", stockNo), CreateParameter("@paintId", paintId));
                         if (dtpaintColor != null && dtpaintColor.Rows.Count > 0)
                         {
                             colorName = dtpaintColor.Rows[0]["Color"].ToString();
                         }
                         else
                         {
-                            errorMsg = "基础数据-产品颜色页面未配置存货代码代码为"+ barcode.Substring(0, 10)+",油漆代码为["+paintCode+"]的基础数据";
+                            errorMsg = "基础数据-产品颜色页面未配置存货代码代码为"+ stockNo+",油漆代码为["+paintCode+"]的基础数据";
                         }
                     }
 

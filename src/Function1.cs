@@ -484,7 +484,7 @@ namespace PaintingPC
         #region 获取上悬挂链最后一车
 
         /// <summary>
-        /// Picks a row from the shift that has just ended. Day shift runs 07:45 to 19:45; night
+        /// Picks the last row from the shift that has just ended. Day shift runs 07:45 to 19:45; night
         /// shift runs 19:45 to 07:45 of the next day.
         /// </summary>
         public static DataTable IsLast()
@@ -511,7 +511,8 @@ namespace PaintingPC
                     strsql = "select top 1 * from tb_ChainUp where createTime between '" + Convert.ToDateTime(DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + " 07:45:01") + "' and '" + Convert.ToDateTime(DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + " 19:45:01") + "'";
                 }
 
-                // top 1 has no order by, so which row of the shift comes back is not fixed.
+                // The newest row of the shift is its last car.
+                strsql += " order by createTime desc";
                 dt = SqlHelper.GetDataDateTable(SqlHelper.SqlConnString, CommandType.Text, strsql, null);
             }
 

@@ -1,6 +1,7 @@
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace PaintingPC.Tests
@@ -57,6 +58,27 @@ namespace PaintingPC.Tests
 
                 Screen.Click(group);
                 Assert.Equal("包装数量：3", s.Text("labPackCount"));
+            }
+        }
+
+        [Fact]
+        public void MoreGroupsThanThePanelHoldsAreAllLaidOut()
+        {
+            using (var s = new Screen(new FrmChainDownNew()))
+            {
+                var panel = s.Get<Panel>("panelDown");
+                int cells = panel.Height / 120 * (panel.Width / 240);
+                while (Function1.GetDownInfo().Rows.Count <= cells)
+                {
+                    var other = new Product(3);
+                    Function1.InsertChainDown(other.Up("0001"), other.Name, other.Color);
+                }
+                var product = new Product(3);
+                s.Scan(product.Up("0001"));
+
+                Assert.Empty(s.Messages);
+                Assert.Equal(Function1.GetDownInfo().Rows.Count, s.Labels("panelDown").Count);
+                Assert.Single(s.Labels("panelDown"), l => l.Text.StartsWith(product.Name));
             }
         }
 

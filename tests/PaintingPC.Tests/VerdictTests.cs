@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Xunit;
 
 namespace PaintingPC.Tests
@@ -123,17 +129,30 @@ namespace PaintingPC.Tests
             }
         }
 
-        [Fact]
-        public void UnreachableWmsShowsTheReportFailure()
+        /// <summary>Runs body with WMSWebServiceURL pointing at url.</summary>
+        static void WithWmsUrl(string url, Action body)
         {
-            var part = Part.New();
             // the settings the program reads: the configuration that Mono's configuration system holds
             var configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             var config = (Configuration)configSystem.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(configSystem);
             var setting = config.AppSettings.Settings["WMSWebServiceURL"];
-            string url = setting.Value;
-            setting.Value = "http://127.0.0.1:9/WMSWebService.asmx";
+            string saved = setting.Value;
+            setting.Value = url;
             try
+            {
+                body();
+            }
+            finally
+            {
+                setting.Value = saved;
+            }
+        }
+
+        [Fact]
+        public void UnreachableWmsShowsTheReportFailure()
+        {
+            var part = Part.New();
+            WithWmsUrl("http://127.0.0.1:9/WMSWebService.asmx", () =>
             {
                 using (var s = new Screen(new FrmQuality(false)))
                 {
@@ -142,12 +161,69 @@ namespace PaintingPC.Tests
                     Assert.StartsWith("合格WMS报工异常,原因:", s.Messages.Single());
                     Assert.StartsWith("合格WMS报工异常,原因:", s.Text("lbForeig"));
                 }
+            });
+            Assert.Empty(WmsCodes(part.Barcode));
+            Assert.Empty(part.Results().Rows);
+        }
+
+        [Fact]
+        public void FailedReportIsSentAgainBeforeTheNextOneUntilItGoesThrough()
+        {
+            Part a = Part.New(), b = Part.New(), c = Part.New(), d = Part.New();
+            // a WMS that answers the reports in turn with these results and keeps their barcodes
+            var answers = new Queue<bool>(new[] { false, true, false, false, true, true, true });
+            var received = new List<string>();
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var wms = new HttpListener();
+            wms.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            wms.Start();
+            new Thread(() =>
+            {
+                while (wms.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = wms.GetContext(); } catch (HttpListenerException) { return; } catch (ObjectDisposedException) { return; }
+                    XNamespace ns = "http://tempuri.org/";
+                    received.Add((string)XDocument.Load(context.Request.InputStream).Descendants(ns + "barCode").Single());
+                    byte[] reply = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
+                        + "<WMSSprayingForCSResponse xmlns=\"http://tempuri.org/\"><WMSSprayingForCSResult>" + (answers.Dequeue() ? "true" : "false")
+                        + "</WMSSprayingForCSResult><message /></WMSSprayingForCSResponse></soap:Body></soap:Envelope>");
+                    context.Response.ContentType = "text/xml; charset=utf-8";
+                    context.Response.ContentLength64 = reply.Length;
+                    context.Response.OutputStream.Write(reply, 0, reply.Length);
+                    context.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                WithWmsUrl("http://127.0.0.1:" + port + "/WMSWebService.asmx", () =>
+                {
+                    using (var s = new Screen(new FrmQuality(false)))
+                    {
+                        s.Scan(a.Barcode);
+                        s.Click("btnOk");
+                        Assert.Equal("调用远程接口失败", s.Messages.Single());
+                        Assert.Empty(a.Results().Rows);
+                        s.Click("btnOk");
+                        Assert.Equal(a.Barcode + "操作成功", s.Text("lbForeig"));
+                        foreach (Part p in new[] { b, c, d })
+                        {
+                            s.Scan(p.Barcode);
+                            s.Click("btnOk");
+                        }
+                    }
+                });
             }
             finally
             {
-                setting.Value = url;
+                wms.Close();
             }
-            Assert.Empty(WmsCodes(part.Barcode));
+            // a's retry is sent once; b's report is sent again until it goes through
+            Assert.Equal(new[] { a, a, b, b, c, b, d }.Select(p => p.Barcode).ToArray(), received.ToArray());
+            Assert.Single(a.Results().Rows);
         }
 
         [Fact]
