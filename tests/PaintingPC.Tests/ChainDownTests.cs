@@ -6,7 +6,7 @@ using Xunit;
 
 namespace PaintingPC.Tests
 {
-    /// <summary>The lower-chain packing station (PLAN C1 to C3).</summary>
+    /// <summary>The lower-chain packing station.</summary>
     public class ChainDownTests
     {
         /// <summary>A product packed at the lower chain, with its pack size.</summary>

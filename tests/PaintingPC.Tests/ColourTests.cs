@@ -6,7 +6,7 @@ using Xunit;
 
 namespace PaintingPC.Tests
 {
-    /// <summary>Colour changes at the paint-line station (PLAN Q7, Q8).</summary>
+    /// <summary>Colour changes at the paint-line station.</summary>
     public class ColourTests
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PaintingPC.Tests
 {
-    /// <summary>Scanning a part at the paint-line station (PLAN Q1, Q2).</summary>
+    /// <summary>Scanning a part at the paint-line station.</summary>
     public class ScanTests
     {
         [Fact]

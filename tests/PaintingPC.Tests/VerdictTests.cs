@@ -15,7 +15,7 @@ using Xunit;
 
 namespace PaintingPC.Tests
 {
-    /// <summary>Verdicts saved and reported to the WMS (PLAN Q3 to Q6, Q9, Q10).</summary>
+    /// <summary>Verdicts saved and reported to the WMS.</summary>
     public class VerdictTests
     {
         static void MarkDefect(Screen s, string zone, string reason)
