@@ -73,7 +73,7 @@ namespace PaintingPC
             }
         }
 
-        private void FrmSecondCheck_Load(object sender, EventArgs e)
+        private void FrmQuality_Load(object sender, EventArgs e)
         {
             try
             {
@@ -109,8 +109,8 @@ namespace PaintingPC
                 Program.IP = ConfigurationManager.AppSettings["IP"].ToString();
 
                 //系统时间线程
-                var thead = new System.Threading.Thread(TimeGo);
-                thead.Start();
+                var thread = new System.Threading.Thread(TimeGo);
+                thread.Start();
             }
             catch (Exception)
             {
@@ -191,10 +191,10 @@ namespace PaintingPC
             // The timer fires every 500 ms on a pool thread. The clock shows whole seconds, so the
             // label only needs to change about once a second; a tick must not hold its pool thread,
             // or the ticks fill the pool and the picture download and WMS report wait behind them.
-            System.Timers.Timer dt = new System.Timers.Timer();
-            dt.Interval = 500;
-            dt.Enabled = true;
-            dt.Elapsed += new ElapsedEventHandler(timer_Tick);
+            System.Timers.Timer timer = new System.Timers.Timer();
+            timer.Interval = 500;
+            timer.Enabled = true;
+            timer.Elapsed += new ElapsedEventHandler(timer_Tick);
         }
 
         /// <summary>
@@ -387,10 +387,10 @@ namespace PaintingPC
                 // already ground. The allowance is capped at 1, so a part can be repainted at most
                 // once. Example: allowance 3 becomes 1; ground 0 is accepted, ground 1 is refused.
                 var _barCode = Function.UniteBarCodeToOne(txtBarCode.Text.Trim());
-                var _yidaModel = Function.YiDaMoCiShu(_barCode);
-                var _kehuiModel = Function.keHuiPen(_barCode);
-                if (_kehuiModel > 1) _kehuiModel = 1;
-                if (_kehuiModel > 0 && _yidaModel < _kehuiModel)
+                var _yidaCount = Function.YiDaMoCiShu(_barCode);
+                var _kehuiCount = Function.keHuiPen(_barCode);
+                if (_kehuiCount > 1) _kehuiCount = 1;
+                if (_kehuiCount > 0 && _yidaCount < _kehuiCount)
                 {
                     // 判定缺陷原因
                     if (!CheckDefect()) return;
@@ -475,8 +475,8 @@ namespace PaintingPC
                 if (!string.IsNullOrEmpty(id))
                 {
                     // The warehouse codes used are 1 pass, 2 scrap, 4 other and 9 repaint.
-                    bool isSendSapOk = SendToWms(txtBarCode.Text.Trim(), isOK);
-                    if (!isSendSapOk)
+                    bool isSendWmsOk = SendToWms(txtBarCode.Text.Trim(), isOK);
+                    if (!isSendWmsOk)
                     {
                         // When the report fails, the saved record is deleted, so the local history
                         // does not hold a verdict the warehouse never got. The page stays filled
@@ -538,17 +538,17 @@ namespace PaintingPC
             // A barcode whose report failed before is sent again before the current one, unless it
             // is the barcode being reported now. Only one pending entry is kept, and it is dropped
             // when a later report succeeds and the resend did not fail.
-            bool _isOk = true;
+            bool _isResendOk = true;
             if (_lastJustDict.Count > 0 && Function.UniteBarCodeToOne(_lastJustDict.First().Key) != Function.UniteBarCodeToOne(scanBarCode))
             {
-                _isOk = s.WMSSprayingForCS(Function.UniteBarCodeToOne(_lastJustDict.First().Key), int.Parse(_lastJustDict.First().Value), out message);
+                _isResendOk = s.WMSSprayingForCS(Function.UniteBarCodeToOne(_lastJustDict.First().Key), int.Parse(_lastJustDict.First().Value), out message);
             }
 
-            bool restr = s.WMSSprayingForCS(Function.UniteBarCodeToOne(scanBarCode), isOk, out message);
+            bool isSendOk = s.WMSSprayingForCS(Function.UniteBarCodeToOne(scanBarCode), isOk, out message);
 
 
 
-            if (!restr)
+            if (!isSendOk)
             {
                 MessageBox.Show("调用远程接口失败");
                 ShowHint("调用远程接口失败: " + message);
@@ -559,7 +559,7 @@ namespace PaintingPC
             }
             else
             {
-                if (_isOk) _lastJustDict.Clear();
+                if (_isResendOk) _lastJustDict.Clear();
                 return true;
             }
         }
@@ -669,9 +669,8 @@ namespace PaintingPC
                     }
                     else
                     {
-                        var _side = labProPosition.Tag?.ToString();
-                        var _carType = Function.carTypeName(m.barcode.Substring(0, 10), _side);
-                        m.CarType = _carType;
+                        var _paintId = labProPosition.Tag?.ToString();
+                        m.CarType = Function.carTypeName(m.barcode.Substring(0, 10), _paintId);
                     }
                     // Every verdict other than a pass must carry both a defect zone and a reason.
                     if (inspectResult != "合格")
@@ -944,13 +943,13 @@ namespace PaintingPC
                 // cols and 2 rows, col 0 of row 1 is "E". rows*cols must not exceed 26. LbRoom is
                 // indexed by col, so cols must not exceed 5.
                 Label[] LbRoom = new Label[5];
-                string[] Location = new string[] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P", "Q", "R", "S", "T", "U", "V", "W", "X", "Y", "Z" };
+                string[] zoneLetters = new string[] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P", "Q", "R", "S", "T", "U", "V", "W", "X", "Y", "Z" };
                 for (int col = 0; col < cols; col++)
                 {
                     for (int row = 0; row < rows; row++)
                     {
                         LbRoom[col] = new Label();
-                        LbRoom[col].Text = Location[col + cols * row].ToString();
+                        LbRoom[col].Text = zoneLetters[col + cols * row];
                         LbRoom[col].Font = new Font(LbRoom[col].Font.FontFamily, 32F, FontStyle.Bold);
                         // The cells split the picture box evenly. Example: 4 cols across a width
                         // of 1995 give cells 498 wide.
@@ -1703,7 +1702,7 @@ namespace PaintingPC
             this.Name = "FrmQuality";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "喷涂质检";
-            this.Load += new System.EventHandler(this.FrmSecondCheck_Load);
+            this.Load += new System.EventHandler(this.FrmQuality_Load);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).EndInit();
             this.panel1.ResumeLayout(false);

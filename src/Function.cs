@@ -775,7 +775,7 @@ namespace PaintingPC
         /// <returns></returns>
         public static int GetCircle(string skidNo)
         {
-            int columnNum = 0;
+            int circle = 0;
             try
             {
                 string foreignConnString = ConfigurationManager.ConnectionStrings["SqlConnStringForeign"].ToString();
@@ -786,19 +786,19 @@ namespace PaintingPC
                 if (result != null)
                 {
                     string bcCode = result.ToString();
-                    columnNum = GetCircleByColor(bcCode);
+                    circle = GetCircleByColor(bcCode);
                 }
                 else
                 {
 
                 }
-                return columnNum;
+                return circle;
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLogManager(ex, "");
                 LogHelper.WriteErrLogBase(ex.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name);
-                return columnNum;
+                return circle;
             }
         }
 
@@ -809,7 +809,7 @@ namespace PaintingPC
         /// <returns></returns>
         public static int GetCircleByColor(string colorCode)
         {
-            int columnNum = 0;
+            int circle = 0;
             try
             {
                 // A colour with a null Circle counts as 0. An unknown colour also gives 0.
@@ -817,16 +817,16 @@ namespace PaintingPC
                 object result = DBUtility.SqlHelper.ExecuteScalar(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql, CreateParameter("@colorCode", colorCode));
                 if (result != null)
                 {
-                    Int32.TryParse(result.ToString(), out columnNum);
+                    Int32.TryParse(result.ToString(), out circle);
                 }
 
-                return columnNum;
+                return circle;
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLogManager(ex, "");
                 LogHelper.WriteErrLogBase(ex.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name);
-                return columnNum;
+                return circle;
             }
         }
 
@@ -2124,10 +2124,10 @@ namespace PaintingPC
             // side is returned as stored instead.
             string returnVal = "";
             string stockNo = "";
-            string partNo = "";
-            string floor = "";
+            string productId = "";
             string side = "";
-            string layer = "";
+            string slot = "";
+            string floor = "";
             try
             {
                 string sql1 = " select top 1 side from tb_InspectResult where barcode = @barCode  order by createTime desc ";
@@ -2159,9 +2159,7 @@ namespace PaintingPC
                             DataTable dt2 = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql2, CreateParameter("@stockNo", stockNo), CreateParameter("@paintId", paintId));
                             if(dt2!=null&&dt2.Rows.Count>0)
                             {
-                                // partNo holds the ProductID here, not a part number.
-                                // tb_LayerAndBC is filtered on ProductId with it below.
-                                partNo = dt2.Rows[0]["ProductID"].ToString();
+                                productId = dt2.Rows[0]["ProductID"].ToString();
                             }
                         }
 
@@ -2175,7 +2173,7 @@ namespace PaintingPC
                         DataTable dtA1 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlA1, CreateParameter("@barCode", barCode));
                         if(dtA1!=null&&dtA1.Rows.Count>0)
                         {
-                            side = "Side1_Data1";
+                            slot = "Side1_Data1";
                         }
                         else
                         {
@@ -2184,7 +2182,7 @@ namespace PaintingPC
                             DataTable dtA2 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlA2, CreateParameter("@barCode", barCode));
                             if (dtA2 != null && dtA2.Rows.Count > 0)
                             {
-                                side = "Side1_Data2";
+                                slot = "Side1_Data2";
                             }
                             else
                             {
@@ -2193,7 +2191,7 @@ namespace PaintingPC
                                 DataTable dtA3 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlA3, CreateParameter("@barCode", barCode));
                                 if (dtA3 != null && dtA3.Rows.Count > 0)
                                 {
-                                    side = "Side1_Data3";
+                                    slot = "Side1_Data3";
                                 }
                                 else
                                 {
@@ -2202,7 +2200,7 @@ namespace PaintingPC
                                     DataTable dtA4 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlA4, CreateParameter("@barCode", barCode));
                                     if (dtA4 != null && dtA4.Rows.Count > 0)
                                     {
-                                        side = "Side1_Data4";
+                                        slot = "Side1_Data4";
                                     }
                                     else
                                     {
@@ -2211,7 +2209,7 @@ namespace PaintingPC
                                         DataTable dtA5 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlA5, CreateParameter("@barCode", barCode));
                                         if (dtA5 != null && dtA5.Rows.Count > 0)
                                         {
-                                            side = "Side1_Data5";
+                                            slot = "Side1_Data5";
                                         }
                                         else
                                         {
@@ -2220,7 +2218,7 @@ namespace PaintingPC
                                             DataTable dtA6 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlA6, CreateParameter("@barCode", barCode));
                                             if (dtA6 != null && dtA6.Rows.Count > 0)
                                             {
-                                                side = "Side1_Data6";
+                                                slot = "Side1_Data6";
                                             }
                                             else
                                             {
@@ -2229,7 +2227,7 @@ namespace PaintingPC
                                                 DataTable dtB1 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlB1, CreateParameter("@barCode", barCode));
                                                 if (dtB1 != null && dtB1.Rows.Count > 0)
                                                 {
-                                                    side = "Side2_Data1";
+                                                    slot = "Side2_Data1";
                                                 }
                                                 else
                                                 {
@@ -2238,7 +2236,7 @@ namespace PaintingPC
                                                     DataTable dtB2 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlB2, CreateParameter("@barCode", barCode));
                                                     if (dtB2 != null && dtB2.Rows.Count > 0)
                                                     {
-                                                        side = "Side2_Data2";
+                                                        slot = "Side2_Data2";
                                                     }
                                                     else
                                                     {
@@ -2247,7 +2245,7 @@ namespace PaintingPC
                                                         DataTable dtB3 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlB3, CreateParameter("@barCode", barCode));
                                                         if (dtB3 != null && dtB3.Rows.Count > 0)
                                                         {
-                                                            side = "Side2_Data3";
+                                                            slot = "Side2_Data3";
                                                         }
                                                         else
                                                         {
@@ -2256,7 +2254,7 @@ namespace PaintingPC
                                                             DataTable dtB4 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlB4, CreateParameter("@barCode", barCode));
                                                             if (dtB4 != null && dtB4.Rows.Count > 0)
                                                             {
-                                                                side = "Side2_Data4";
+                                                                slot = "Side2_Data4";
                                                             }
                                                             else
                                                             {
@@ -2265,7 +2263,7 @@ namespace PaintingPC
                                                                 DataTable dtB5 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlB5, CreateParameter("@barCode", barCode));
                                                                 if (dtB5 != null && dtB5.Rows.Count > 0)
                                                                 {
-                                                                    side = "Side2_Data5";
+                                                                    slot = "Side2_Data5";
                                                                 }
                                                                 else
                                                                 {
@@ -2274,7 +2272,7 @@ namespace PaintingPC
                                                                     DataTable dtB6 = DBUtility.SqlHelper.GetDataDateTable(foreignConnString, CommandType.Text, sqlB6, CreateParameter("@barCode", barCode));
                                                                     if (dtB6 != null && dtB6.Rows.Count > 0)
                                                                     {
-                                                                        side = "Side2_Data6";
+                                                                        slot = "Side2_Data6";
                                                                     }
                                                                 }
                                                             }
@@ -2290,17 +2288,15 @@ namespace PaintingPC
                         // des is matched by substring, so a layout row whose des lists the slot
                         // column name among others still matches. The first returned row wins.
                         string sql4 = "select floor,side from tb_LayerAndBC where des like '%' + @side + '%' and ProductId=@partNo";
-                        DataTable dt4 = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql4, CreateParameter("@side", side), CreateParameter("@partNo", partNo));
+                        DataTable dt4 = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql4, CreateParameter("@side", slot), CreateParameter("@partNo", productId));
                         if(dt4!=null&&dt4.Rows.Count>0)
                         {
-                            // The local names are crossed over. layer gets the floor column plus
-                            // "支架", floor gets the side column plus "侧". Together they give
-                            // "<side>侧;<floor>支架".
-                            layer= dt4.Rows[0]["floor"]?.ToString()+"支架";
-                            floor= dt4.Rows[0]["side"]?.ToString() +"侧";
+                            // Together they give "<side>侧;<floor>支架".
+                            floor= dt4.Rows[0]["floor"]?.ToString()+"支架";
+                            side= dt4.Rows[0]["side"]?.ToString() +"侧";
                         }
                         // With no match at all the result is just ";", not an empty string.
-                        returnVal = floor+";"+ layer;
+                        returnVal = side+";"+ floor;
                     }
                 }
                 return returnVal;

@@ -124,13 +124,13 @@ namespace PaintingPC
             DataTable dt = new DataTable();
             try
             {
-                string sql1 = "";
+                string partNo = "";
                 string stockNo = "";
                 // Takes the barcode of the newest part of this product that came off the line. Its
                 // first 10 characters are used as the stock number.
-                string strsq2 = @"select top 1 barcode from tb_ChainDown where productName=@productName order by id desc";
+                string strsql2 = @"select top 1 barcode from tb_ChainDown where productName=@productName order by id desc";
                 SqlParameter[] sqls2 = { new SqlParameter("@productName", carType ?? "") };
-                DataTable dtStock = SqlHelper.GetDataDateTable(SqlHelper.SqlConnString, CommandType.Text, strsq2, sqls2);
+                DataTable dtStock = SqlHelper.GetDataDateTable(SqlHelper.SqlConnString, CommandType.Text, strsql2, sqls2);
                 if (dtStock != null && dtStock.Rows.Count > 0)
                 {
                     // Substring throws if the stored barcode is shorter than 10 characters; the
@@ -146,11 +146,11 @@ namespace PaintingPC
                 {
                     // The Paint_No found here is used as PartNo for the pack-size lookup. If there
                     // is no match, the lookup runs with an empty part number.
-                    sql1 = dt1.Rows[0]["Paint_No"].ToString();
+                    partNo = dt1.Rows[0]["Paint_No"].ToString();
                 }
                 string strsql = @"SELECT PackCount FROM dbo.tb_Product
                                 WHERE PartNo=@PartNo";
-                SqlParameter[] sqls3 = { new SqlParameter("@PartNo", sql1) };
+                SqlParameter[] sqls3 = { new SqlParameter("@PartNo", partNo) };
                 dt = SqlHelper.GetDataDateTable(SqlHelper.SqlConnString, CommandType.Text, strsql, sqls3);
             }
             catch (Exception ex)
