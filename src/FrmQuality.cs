@@ -256,7 +256,6 @@ namespace PaintingPC
             else
             {
                 Label lab = (Label)sender;
-                string roomText = lab.Text;
                 if (lab.BackColor == Color.Transparent)
                 {
                     lab.BackColor = Color.Chartreuse;
@@ -697,7 +696,7 @@ namespace PaintingPC
                         m.productOption = "3";
                     }
                     m.productInfo = labProductInfo.Text.Trim();
-                    m.side = ((labProPosition.Text).Contains("A侧") ? "A侧" : "B侧");
+                    m.side = labProPosition.Text.Contains("A侧") ? "A侧" : "B侧";
                     // InspectTimes counts this inspection as one more than the ones already stored
                     // for the barcode.
                     m.InspectTimes = (Function.GetInspectTimes(m.barcode) + 1).ToString();
@@ -882,7 +881,7 @@ namespace PaintingPC
                                 dLbroom[col] = new Label();
                                 if (col + intCount * row < drooms.Length)
                                 {
-                                    dLbroom[col].Text = drooms[col + intCount * row].ToString();
+                                    dLbroom[col].Text = drooms[col + intCount * row];
                                     dLbroom[col].Font = new Font(dLbroom[col].Font.FontFamily, 24F, FontStyle.Bold);
                                     dLbroom[col].Size = new Size(150, 50);
                                     dLbroom[col].Location = new Point(20 + col * (dLbroom[col].Size.Width + 25), 5 + row * (dLbroom[col].Size.Height + 20));

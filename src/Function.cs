@@ -465,8 +465,7 @@ namespace PaintingPC
         {
             // Day shift A is the open interval 08:00-20:00. Every other time, including the
             // boundaries, is shift B.
-            bool flag = IsBetweenTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd") + " 08:00:00", DateTime.Now.ToString("yyyy-MM-dd") + " 20:00:00");
-            if (flag)
+            if (IsBetweenTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd") + " 08:00:00", DateTime.Now.ToString("yyyy-MM-dd") + " 20:00:00"))
             {
                 return "A班";
             }
@@ -787,10 +786,6 @@ namespace PaintingPC
                 {
                     string bcCode = result.ToString();
                     circle = GetCircleByColor(bcCode);
-                }
-                else
-                {
-
                 }
                 return circle;
             }
@@ -1408,7 +1403,6 @@ namespace PaintingPC
                 // Only the newest inspection decides: true only when it is exactly "合格".
                 if(obj != null)
                 {
-                    string str = obj.ToString();
                     if (obj.ToString() == "合格")
                     {
                         flag = true;
@@ -1435,8 +1429,7 @@ namespace PaintingPC
                 // The day shift is 06:00-18:00. The night shift runs 18:00 to 05:59:59 and spans
                 // two calendar dates, so the window starts yesterday before 06:00 and ends
                 // tomorrow after 18:00.
-                bool flag = IsBetweenTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "2019-06-25 06:00:00", "2019-06-25 18:00:00");
-                if (flag)
+                if (IsBetweenTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "2019-06-25 06:00:00", "2019-06-25 18:00:00"))
                 {
                     // The result is text meant to follow "where", for example "createTime between
                     // '<today> 06:00:00' and '<today> 18:00:00'".
@@ -1444,8 +1437,7 @@ namespace PaintingPC
                 }
                 else
                 {
-                    bool flag2 = IsBetweenTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "2019-06-25 00:00:00", "2019-06-25 05:59:59");
-                    if (flag2)
+                    if (IsBetweenTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "2019-06-25 00:00:00", "2019-06-25 05:59:59"))
                     {
                         // Between midnight and 06:00 the night shift began at 18:00 the previous
                         // day.
@@ -1453,8 +1445,7 @@ namespace PaintingPC
                     }
                     else
                     {
-                        bool flag3 = IsBetweenTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "2019-06-25 18:00:00", "2019-06-25 23:59:59");
-                        if (flag3)
+                        if (IsBetweenTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "2019-06-25 18:00:00", "2019-06-25 23:59:59"))
                         {
                             // After 18:00 the night shift runs until 05:59:59 the next day.
                             return "createTime between '" + DateTime.Now.ToString("yyyy-MM-dd") + " 18:00:00' and '" + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + " 05:59:59' ";
@@ -1635,9 +1626,8 @@ namespace PaintingPC
                 object colVal = DBUtility.SqlHelper.ExecuteScalar(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql, CreateParameter("@stockNo", stockNo));
                 if (colVal != null)
                 {
-                    string ss = colVal.ToString();
                     // Compared after trimming, and the comparison is exact.
-                    if (ss.Trim() == "现代")
+                    if (colVal.ToString().Trim() == "现代")
                     {
                         returnVal = true;
                     }
@@ -1775,7 +1765,6 @@ namespace PaintingPC
         /// <returns></returns>
         public static string InsertInspect2(Model.InspectModel model)
         {
-            int returnVal = 0;
             try
             {
                 string sql = @" INSERT INTO [dbo].[tb_InspectResult]
@@ -1929,10 +1918,8 @@ namespace PaintingPC
                     // A paint code of "na" in any letter case is treated as no paint code.
                     if(!string.IsNullOrWhiteSpace(paintCode) && paintCode.ToLower() != "na")
                     {
-                        DataTable dtColor = new DataTable();
-                        string sql2 = "";
-                        sql2 = "select * from tb_PaintInfo where PaintCode=@paintCode";
-                            dtColor = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql2, CreateParameter("@paintCode", paintCode));
+                        string sql2 = "select * from tb_PaintInfo where PaintCode=@paintCode";
+                        DataTable dtColor = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql2, CreateParameter("@paintCode", paintCode));
                         if(dtColor!=null&&dtColor.Rows.Count>0)
                         {
                             paintId = dtColor.Rows[0]["ID"].ToString();
@@ -1987,8 +1974,7 @@ namespace PaintingPC
         {
             // Same rule as GetWorkClass, shifted by a quarter hour: A is strictly between 07:45
             // and 19:45.
-            bool flag = IsBetweenTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd") + " 07:45:00", DateTime.Now.ToString("yyyy-MM-dd") + " 19:45:00");
-            if (flag)
+            if (IsBetweenTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd") + " 07:45:00", DateTime.Now.ToString("yyyy-MM-dd") + " 19:45:00"))
             {
                 return "A班";
             }
@@ -2053,8 +2039,8 @@ namespace PaintingPC
                                       from tb_PaintColorInfo
                                       where stockNo = @stockNo
                             ";
-                DataTable dtColor = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql, CreateParameter("@stockNo", stockNo));
-                return dtColor;
+                dt = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sql, CreateParameter("@stockNo", stockNo));
+                return dt;
 
             }
             catch (Exception ex)
