@@ -538,12 +538,14 @@ namespace PaintingPC
             // is the barcode being reported now. Only one pending entry is kept, and it is dropped
             // when a later report succeeds and the resend did not fail.
             bool _isResendOk = true;
-            if (_lastJustDict.Count > 0 && Function.UniteBarCodeToOne(_lastJustDict.First().Key) != Function.UniteBarCodeToOne(scanBarCode))
+            string barCodeOne = Function.UniteBarCodeToOne(scanBarCode);
+            string lastBarCodeOne = _lastJustDict.Count > 0 ? Function.UniteBarCodeToOne(_lastJustDict.First().Key) : barCodeOne;
+            if (lastBarCodeOne != barCodeOne)
             {
-                _isResendOk = s.WMSSprayingForCS(Function.UniteBarCodeToOne(_lastJustDict.First().Key), int.Parse(_lastJustDict.First().Value), out message);
+                _isResendOk = s.WMSSprayingForCS(lastBarCodeOne, int.Parse(_lastJustDict.First().Value), out message);
             }
 
-            bool isSendOk = s.WMSSprayingForCS(Function.UniteBarCodeToOne(scanBarCode), isOk, out message);
+            bool isSendOk = s.WMSSprayingForCS(barCodeOne, isOk, out message);
 
 
 
